@@ -42,7 +42,7 @@ public class ConsoleTests : IDisposable
         return Enumerable.Range(0, _content.childCount).Select(i => Row(i).GetComponentInChildren<Text>().text).ToArray();
     }
 
-    private string[] Type(string line)
+    private string[] Submit(string line)
     {
         var input = _console.transform.FindChild("ConsolePanel/InputField").GetComponent<InputField>();
         input.text = line + "\r\n";
@@ -127,11 +127,11 @@ public class ConsoleTests : IDisposable
     {
         _console.gameObject.SetActive(true);
         _console.ShowConsole();
-        Assert.Equal(new[] { "warning true" }, Type("Warning True"));
+        Assert.Equal(new[] { "warning true" }, Submit("Warning True"));
         Assert.True(Console.IsWarningEnabled);
 
         Debug.LogWarning("now shown");
-        Assert.Equal(new[] { "warning true", "now shown", "\"nosuch 1\" is unknown command" }, Type("nosuch 1"));
+        Assert.Equal(new[] { "warning true", "now shown", "\"nosuch 1\" is unknown command" }, Submit("nosuch 1"));
     }
 
     [Fact]
@@ -140,11 +140,11 @@ public class ConsoleTests : IDisposable
         _console.gameObject.SetActive(true);
         _console.ShowConsole();
         var help = "Command help:\r\nlog isEnabled ";
-        Assert.Equal(new[] { "log", "Syntax error", help }, Type("log"));
+        Assert.Equal(new[] { "log", "Syntax error", help }, Submit("log"));
         _console.Clear();
-        Assert.Equal(new[] { "log true false", "Syntax error", help }, Type("log true false"));
+        Assert.Equal(new[] { "log true false", "Syntax error", help }, Submit("log true false"));
         _console.Clear();
-        Assert.Equal(new[] { "log maybe", "Syntax error", help }, Type("log maybe"));
+        Assert.Equal(new[] { "log maybe", "Syntax error", help }, Submit("log maybe"));
         Assert.True(Console.IsLogEnabled);
     }
 

@@ -159,7 +159,7 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             var component = Attach(type);
-            Refresh(new[] { component });
+            Refresh(new List<Component> { component });
             return component;
         }
 
@@ -208,10 +208,9 @@ namespace UnityEngine
         /// Awake once on each component that is first active in the hierarchy, then OnEnable or
         /// OnDisable on each whose state changed. Awake may change the tree; each step reads it anew.
         /// </summary>
-        internal static void Refresh(IEnumerable<Component> components)
+        internal static void Refresh(List<Component> components)
         {
-            var list = components.ToList();
-            foreach (var component in list)
+            foreach (var component in components)
             {
                 if (!component.IsAwake && !component.Destroyed && component.gameObject.activeInHierarchy)
                 {
@@ -220,7 +219,7 @@ namespace UnityEngine
                 }
             }
 
-            foreach (var component in list)
+            foreach (var component in components)
             {
                 component.Reconcile();
             }
@@ -228,7 +227,7 @@ namespace UnityEngine
 
         internal void DestroyTree()
         {
-            var tree = transform.Subtree().ToList();
+            var tree = transform.Subtree();
             foreach (var component in tree)
             {
                 component.Destroyed = true;

@@ -79,7 +79,7 @@ namespace UnityEngine
         /// <summary>
         /// The components of this object and all below it, parents first.
         /// </summary>
-        internal IEnumerable<Component> Subtree()
+        internal List<Component> Subtree()
         {
             return gameObject.Components.Concat(Children.SelectMany(c => c.Subtree())).ToList();
         }
