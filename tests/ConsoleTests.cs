@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using CaltaTix.Legion;
 using CaltaTix.Legion.LegionConsole;
 using UnityEngine;
@@ -146,6 +147,39 @@ public class ConsoleTests : IDisposable
         _console.Clear();
         Assert.Equal(new[] { "log maybe", "Syntax error", help }, Submit("log maybe"));
         Assert.True(Console.IsLogEnabled);
+    }
+
+    /// <summary>
+    /// No game command takes a string or an int, so one is added to the console's own table.
+    /// </summary>
+    public class EchoCommands : Commands
+    {
+        public static string Text;
+        public static int Count;
+
+        [Command]
+        public static void Echo(string text, int count)
+        {
+            Text = text;
+            Count = count;
+        }
+    }
+
+    [Fact]
+    public void StringAndIntArgumentsAreConverted()
+    {
+        _console.gameObject.SetActive(true);
+        _console.ShowConsole();
+        var commands = (System.Collections.IDictionary)typeof(Console).GetField("_commands", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(_console);
+        var commandType = typeof(Commands).Assembly.GetType("CaltaTix.Legion.LegionConsole.ConsoleCommand");
+        commands.Add("echo", Activator.CreateInstance(commandType, typeof(EchoCommands).GetMethod("Echo"), new EchoCommands(), 0));
+
+        Assert.Equal(new[] { "echo \"hi\" 3" }, Submit("Echo \"Hi\" 3"));
+        Assert.Equal("hi", EchoCommands.Text);
+        Assert.Equal(3, EchoCommands.Count);
+        _console.Clear();
+        Assert.Equal(new[] { "echo hi x", "Syntax error", "Command help:\r\necho \"text\" count " }, Submit("echo hi x"));
+        Assert.Equal(3, EchoCommands.Count);
     }
 
     [Fact]

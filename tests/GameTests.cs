@@ -64,7 +64,9 @@ public class GameTests
         Assert.True(MenuObject("SignIn").activeSelf);
         Assert.False(MenuObject("SignOut").activeSelf);
 
-        Object.FindObjectOfType<PlayGamesAuth>().SignIn();
+        var firstAuth = Object.FindObjectOfType<PlayGamesAuth>();
+        firstAuth.SignIn();
+        Assert.True(firstAuth == null);
         Assert.True(Social.localUser.authenticated);
         Assert.Equal(0, PlayerPrefs.GetInt("play_games_canceled"));
         Assert.False(MenuObject("SignIn").activeSelf);
