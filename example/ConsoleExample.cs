@@ -60,7 +60,7 @@ public static class ConsoleExample
     public static Console Build()
     {
         Screen.height = 1920;
-        var root = new GameObject("Console");
+        var root = new GameObject("Console", typeof(RectTransform));
         root.SetActive(false);
         var console = root.AddComponent<Console>();
         var controls = root.AddComponent<ConsoleControls>();

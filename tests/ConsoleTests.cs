@@ -70,6 +70,13 @@ public class ConsoleTests : IDisposable
         _console.gameObject.SetActive(true);
         Frames(2);
         Assert.Equal(3, Rows().Length);
+
+        var duplicate = ConsoleExample.Build();
+        duplicate.gameObject.SetActive(true);
+        Assert.True(duplicate == null);
+        Debug.Log("after a second console");
+        Frames(2);
+        Assert.Equal("after a second console", Rows().Last());
     }
 
     [Fact]

@@ -9,7 +9,7 @@ using Xunit;
 public class GameTests
 {
     [Fact]
-    public void RenderPathFollowsTheGraphicsLevelOnly()
+    public void RenderPathFollowsTheGraphicsLevelAndTheFogSetting()
     {
         var cameraObject = new GameObject("Camera", typeof(Camera), typeof(OptimizeRenderPath));
         var camera = cameraObject.GetComponent<Camera>();
@@ -26,12 +26,12 @@ public class GameTests
 
         settings.UseFogAndForwardRender = true;
         Host.Frame(0.1f);
-        Assert.Equal(RenderingPath.VertexLit, camera.renderingPath);
+        Assert.Equal(RenderingPath.UsePlayerSettings, camera.renderingPath);
         Object.Destroy(cameraObject);
     }
 
     [Fact]
-    public void EnergyBarCountsSecondsUntilDataIsUpdatedOrItIsEnabledAgain()
+    public void EnergyBarCountsSecondsSinceDataWasUpdated()
     {
         var barObject = new GameObject("EnergyBar", typeof(EnergyBar));
         var bar = barObject.GetComponent<EnergyBar>();
@@ -46,12 +46,12 @@ public class GameTests
         Host.Frame(0.5f);
         Assert.Equal(0.5f, bar.GetAdditionalEnergy());
         barObject.SetActive(true);
-        Assert.Equal(0, bar.GetAdditionalEnergy());
+        Assert.Equal(1, bar.GetAdditionalEnergy(), 3);
 
         Host.Frame(0.5f);
         Object.Destroy(barObject);
         bar.CoreModel.NotifyDataUpdated();
-        Assert.Equal(0.5f, bar.GetAdditionalEnergy());
+        Assert.Equal(1.5f, bar.GetAdditionalEnergy(), 3);
     }
 
     [Fact]
@@ -87,6 +87,7 @@ public class GameTests
         auth.SignOut();
         box.OnOkayClick();
         Assert.False(Social.localUser.authenticated);
+        Assert.Equal(1, PlayerPrefs.GetInt("play_games_canceled"));
         Assert.True(auth == null);
         Assert.True(MenuObject("SignIn").activeSelf);
         Object.Destroy(Object.FindObjectOfType<PlayGamesAuth>().gameObject);

@@ -81,8 +81,8 @@ public class PlayGamesAuth : MonoBehaviour
     private void OnSignOutClickOkay()
     {
         PlayGamesPlatform.Instance.SignOut();
-        // The cancel flag is reset to 0 on sign-out as well.
-        PlayerPrefs.SetInt("play_games_canceled", 0);
+        // The cancel flag is set on sign-out, so the reloaded application does not sign in again.
+        PlayerPrefs.SetInt("play_games_canceled", 1);
         Utilities.ReloadApplication();
     }
 

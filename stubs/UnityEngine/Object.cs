@@ -49,8 +49,18 @@ namespace UnityEngine
             return base.GetHashCode();
         }
 
+        /// <summary>
+        /// Destroys at once, except while components wake: the engine destroys at the end of the
+        /// frame, so those are destroyed once the wake step ends, after their OnEnable.
+        /// </summary>
         public static void Destroy(Object obj)
         {
+            if (GameObject.DestroyedAfterWaking != null)
+            {
+                GameObject.DestroyedAfterWaking.Add((GameObject)obj);
+                return;
+            }
+
             ((GameObject)obj).DestroyTree();
         }
 
@@ -119,6 +129,7 @@ namespace UnityEngine
         internal readonly List<Component> Components = new List<Component>();
         internal bool ActiveSelf = true;
         internal bool KeptOnLoad;
+        internal static List<GameObject> DestroyedAfterWaking;
 
         #endregion
 
@@ -210,6 +221,8 @@ namespace UnityEngine
         /// </summary>
         internal static void Refresh(List<Component> components)
         {
+            var outer = DestroyedAfterWaking;
+            DestroyedAfterWaking = new List<GameObject>();
             foreach (var component in components)
             {
                 if (!component.IsAwake && !component.Destroyed && component.gameObject.activeInHierarchy)
@@ -222,6 +235,13 @@ namespace UnityEngine
             foreach (var component in components)
             {
                 component.Reconcile();
+            }
+
+            var destroyed = DestroyedAfterWaking;
+            DestroyedAfterWaking = outer;
+            foreach (var gameObject in destroyed)
+            {
+                gameObject.DestroyTree();
             }
         }
 

@@ -9,6 +9,7 @@ namespace CaltaTix.Legion.Effects
         /// Starts at -1 so the first Update sees a change from any non-negative level.
         /// </summary>
         private GraphicsQualityLevel _lastKnownQualityLevel = (GraphicsQualityLevel)(-1);
+        private bool _lastKnownUseFogAndForwardRender;
 
         private void Awake()
         {
@@ -19,10 +20,11 @@ namespace CaltaTix.Legion.Effects
         {
             var settings = CoreModel.GameSettings;
             var newQualityLevel = settings.GraphicsLevel;
-            // Only a level change re-applies the path; toggling fog alone keeps the current one.
-            if (newQualityLevel != _lastKnownQualityLevel)
+            // A level change or a fog toggle re-applies the path.
+            if (newQualityLevel != _lastKnownQualityLevel || settings.UseFogAndForwardRender != _lastKnownUseFogAndForwardRender)
             {
                 _lastKnownQualityLevel = newQualityLevel;
+                _lastKnownUseFogAndForwardRender = settings.UseFogAndForwardRender;
                 _camera.renderingPath = settings.UseFogAndForwardRender ? RenderingPath.UsePlayerSettings : RenderingPath.VertexLit;
             }
         }

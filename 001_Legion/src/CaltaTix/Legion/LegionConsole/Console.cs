@@ -158,13 +158,19 @@ namespace CaltaTix.Legion.LegionConsole
 		private void OnEnable()
 		{
 			// Registered per enable, so log messages arriving while this object is disabled are
-			// not captured.
-			Application.RegisterLogCallback(LogHandler);
+			// not captured; a copy that destroys itself in Awake leaves the callback alone.
+			if (_instance == this)
+			{
+				Application.RegisterLogCallback(LogHandler);
+			}
 		}
 
 		private void OnDisable()
 		{
-			Application.RegisterLogCallback(null);
+			if (_instance == this)
+			{
+				Application.RegisterLogCallback(null);
+			}
 		}
 
 		private void Update()
