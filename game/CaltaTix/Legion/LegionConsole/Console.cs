@@ -259,10 +259,9 @@ namespace CaltaTix.Legion.LegionConsole
 
 	        var commandHelp = string.Empty;
 
-	        var commandValid = false;
+	        var commandInvalid = false;
             // Each argument is converted to its parameter type; string, int and bool are the only
-            // supported types and anything else marks a syntax error. The flag named commandValid
-            // is set on failure.
+            // supported types and anything else marks the command invalid, a syntax error.
             for (var i = 0; i < methodParameters.Length; ++i)
             {
                 var methodParameter = methodParameters[i];
@@ -286,17 +285,17 @@ namespace CaltaTix.Legion.LegionConsole
 	                    }
 	                    else
 	                    {
-	                        commandValid = true;
+	                        commandInvalid = true;
 	                    }
 	                }
 	                catch (Exception)
 	                {
-	                    commandValid = true;
+	                    commandInvalid = true;
 	                }
 	            }
 	            else
 	            {
-	                commandValid = true;
+	                commandInvalid = true;
 	            }
 
 	            // Help text lists parameter names in order, string ones in quotes, e.g. give
@@ -312,7 +311,7 @@ namespace CaltaTix.Legion.LegionConsole
 	        }
 
 	        // Argument count must match exactly; optional parameters are not filled in.
-	        if (methodParameters.Length != parameters.Length || commandValid)
+	        if (methodParameters.Length != parameters.Length || commandInvalid)
 	        {
                 Log("Syntax error", LogType.Error);
                 Log("Command help:\r\n" + commandName + " " + commandHelp, LogType.Log);
@@ -399,11 +398,11 @@ namespace CaltaTix.Legion.LegionConsole
         {
             // One instance of each concrete Commands subclass in the same assembly is created, but
             // only public static methods marked with Command are registered.
-            var types = typeof (Commands).Assembly.GetTypes()
+            var commandInstances = typeof (Commands).Assembly.GetTypes()
                 .Where(t => t.IsSubclassOf(typeof(Commands)) && !t.IsAbstract)
                 .Select(t => (Commands)Activator.CreateInstance(t));
 
-            foreach (var command in types)
+            foreach (var command in commandInstances)
             {
                 var methodInfos = command.GetType().GetMethods(BindingFlags.Public | BindingFlags.Static);
 
